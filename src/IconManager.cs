@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using IXBERO.Core;
+using UnityEngine;
+
+namespace IXBEROEngine
+{
+    public class IconManager : Singleton<IconManager>
+    {
+        public List<string> shownPlings = new List<string>();
+
+        public void Show(CIGEnums.PlingType type, string value, Vector3 position)
+        {
+            shownPlings.Add(string.Format("{0} {1} at {2}", type, value, position));
+        }
+    }
+}

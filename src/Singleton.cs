@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace IXBERO.Core
+{
+    public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
+    {
+        private static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                // The manager is created on its own GameObject on first use.
+                if (_instance == null)
+                {
+                    _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                }
+                return _instance;
+            }
+        }
+
+        public static bool IsAvailable
+        {
+            get
+            {
+                return _instance != null;
+            }
+        }
+    }
+}
