@@ -779,6 +779,7 @@ public abstract class CIGBuilding : HappinessBuilding
             }
             _upgradeSign = (GameObject)Instantiate(upgradeSignPrefab);
             _upgradeSign.transform.parent = this.transform;
+            Clickable.Instance(_upgradeSign).OnClickEvent += OnUpgradeIconClicked;
             // The sign's sorting order must follow tile transform changes so it stays drawn above
             // the building.
             tile.DidUpdateTransformEvent += DidUpdateTileTransform;

@@ -1,10 +1,13 @@
 public static class CIGEnums
 {
-    public enum PlingType
+    // The default value is a building not yet placed.
+    public enum BuildingState
     {
-        XP,
-        Gold,
-        Cash
+        None,
+        Constructing,
+        Normal,
+        Demolishing,
+        WaitingForDemolishing
     }
 
     public enum Status
@@ -12,5 +15,40 @@ public static class CIGEnums
         None,
         Moving,
         Preview
+    }
+
+    public enum PlingType
+    {
+        XP,
+        Gold,
+        Cash
+    }
+
+    public enum BuildingPopupContent
+    {
+        Info,
+        Activate
+    }
+
+    public enum BuildingProperty
+    {
+        Happiness,
+        ConstructionXp
+    }
+
+    public enum BuildingIcon
+    {
+        MoveArrow
+    }
+
+    // Numbered as a tile's requiredGridType names them.
+    public enum ElementType
+    {
+        None,
+        Grass,
+        Sand,
+        Water,
+        Swamp,
+        DriedSwamp
     }
 }

@@ -12,5 +12,15 @@ namespace IXBEROEngine
         {
             shownPlings.Add(string.Format("{0} {1} at {2}", type, value, position));
         }
+
+        public void Show(CIGEnums.PlingType type, string value1, string value2, Vector3 position)
+        {
+            Show(type, value1 + " " + value2, position);
+        }
+
+        public void Show(CIGEnums.PlingType type, string value1, string value2, string value3, Vector3 position)
+        {
+            Show(type, value1 + " " + value2 + " " + value3, position);
+        }
     }
 }

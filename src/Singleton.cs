@@ -19,6 +19,12 @@ namespace IXBERO.Core
             }
         }
 
+        // A manager that the scene holds is the instance too.
+        protected virtual void Awake()
+        {
+            _instance = (T)this;
+        }
+
         public static bool IsAvailable
         {
             get

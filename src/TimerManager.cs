@@ -22,7 +22,6 @@ namespace IXBERO.Core
         private void Update()
         {
             // A timer runs once, when the wall clock of its kind passes its time; a cancelled one never runs.
-            _timers.RemoveAll(entry => entry.timer.Cancelled);
             foreach (var entry in _timers.FindAll(entry => Now(entry.kind) >= entry.fireTime))
             {
                 _timers.Remove(entry);

@@ -7,7 +7,12 @@ using Xunit;
 
 public class BuySignTests : SceneTest
 {
-    private readonly CIGBuySign _buySign = Scene.BuildBuySign(Scene.BuildIsland());
+    private readonly CIGBuySign _buySign;
+
+    public BuySignTests()
+    {
+        _buySign = Scene.BuildBuySign(island);
+    }
 
     [Fact]
     public void ClickingTheBoughtChestCollectsItsGoldOnce()
@@ -19,7 +24,7 @@ public class BuySignTests : SceneTest
 
         Host.Click(_buySign.chestGO);
         Host.Click(_buySign.chestGO);
-        Assert.Equal(25m, CIGGameState.Instance.Balance.GetValue("Gold"));
+        Assert.Equal(75m, Balance("Gold"));
         Assert.Equal(0m, CIGGameState.Instance.UnprocessedChestGold);
         Assert.Equal(new[] { "Gold 25 at (0.0, 1.5, 0.0)" }, IconManager.Instance.shownPlings);
 

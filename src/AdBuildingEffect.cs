@@ -1,0 +1,6 @@
+public abstract class AdBuildingEffect
+{
+    public abstract void Begin();
+
+    public abstract void End();
+}

@@ -1,0 +1,4 @@
+public interface IOngoingReward
+{
+    bool IsActive { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Road : MonoBehaviour
+{
+    public PCIS.RoadType RoadType = PCIS.RoadType.Street;
+}

@@ -1,0 +1,8 @@
+namespace PCIS
+{
+    public enum RoadType
+    {
+        None,
+        Street
+    }
+}

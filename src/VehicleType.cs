@@ -1,0 +1,8 @@
+namespace PCIS
+{
+    public enum VehicleType
+    {
+        None,
+        Car
+    }
+}
