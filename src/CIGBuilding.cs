@@ -266,14 +266,14 @@ public abstract class CIGBuilding : HappinessBuilding
             throw new ArgumentException(string.Format("Prefab {0} does not contain CIGBuilding component.", prefab.name));
         }
 
-        var material = building.PurchasePrice;
+        var price = building.PurchasePrice;
         // Instant construction is always paid in gold: a cash price is replaced by goldCostAtMax,
         // plus 2 gold and the gold cost of skipping the full construction time.
-        if (!material.ContainsPositive("Gold"))
+        if (!price.ContainsPositive("Gold"))
         {
-            material = new Currencies("Gold", building.goldCostAtMax);
+            price = new Currencies("Gold", building.goldCostAtMax);
         }
-        return (material + new Currencies("Gold", 2m + GetSpeedupCostGoldForSeconds(building.constructionTime))).Round();
+        return (price + new Currencies("Gold", 2m + GetSpeedupCostGoldForSeconds(building.constructionTime))).Round();
     }
 
     public static decimal GetSpeedupCostGoldForSeconds(long seconds)
