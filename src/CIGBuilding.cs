@@ -50,7 +50,7 @@ public abstract class CIGBuilding : HappinessBuilding
         get
         {
             // check if this is a free reward
-            var reward = Singleton<OngoingRewardManager>.Instance.FindActiveReward((IOngoingReward reward1) => reward1 is FreeBuildingReward && ((FreeBuildingReward)reward1).BuildingName == name);
+            var reward = Singleton<OngoingRewardManager>.Instance.FindActiveReward((IOngoingReward ongoingReward) => ongoingReward is FreeBuildingReward && ((FreeBuildingReward)ongoingReward).BuildingName == name);
             if(reward != null && reward.IsActive)
             {
                 return new Currencies("Gold", 0.0m);
@@ -402,7 +402,7 @@ public abstract class CIGBuilding : HappinessBuilding
         base.OnConstructionStarted();
 
         // check if this is a free reward, and, if so, claim it.
-        var reward = Singleton<OngoingRewardManager>.Instance.FindActiveReward((IOngoingReward reward1) => reward1 is FreeBuildingReward && ((FreeBuildingReward)reward1).BuildingName == name);
+        var reward = Singleton<OngoingRewardManager>.Instance.FindActiveReward((IOngoingReward ongoingReward) => ongoingReward is FreeBuildingReward && ((FreeBuildingReward)ongoingReward).BuildingName == name);
         if (reward != null && reward.IsActive)
         {
             ((FreeBuildingReward)reward).Claim();
@@ -805,11 +805,11 @@ public abstract class CIGBuilding : HappinessBuilding
 
     public PCIS.RoadType GetClosestRoadType()
     {
-        foreach(GridTile tile1 in tile.Element.Grid.GetNeighbourTiles(tile))
+        foreach(GridTile neighbour in tile.Element.Grid.GetNeighbourTiles(tile))
         {
-            if(tile1.GetComponent<Road>() != null)
+            if(neighbour.GetComponent<Road>() != null)
             {
-                return tile1.GetComponent<Road>().RoadType;
+                return neighbour.GetComponent<Road>().RoadType;
             }
         }
         return PCIS.RoadType.None;
