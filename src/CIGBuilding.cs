@@ -299,7 +299,7 @@ public abstract class CIGBuilding : HappinessBuilding
         // floor of 750 before tripling. Profit below 10000 per hour is treated as 10000. For one
         // hour at 10000 per hour: max(750, 1000) * 3 = 3000.
         decimal profHour =  Math.Max(10000, stats.GlobalProfitPerHour.GetValue("Cash"));
-        decimal speedupPrice = Math.Max(750, Math.Ceiling(1m * profHour * seconds / (60.0m*60.0m) / 10.0m));
+        decimal speedupPrice = Math.Max(750, Math.Ceiling(profHour * seconds / (60.0m*60.0m) / 10.0m));
         return speedupPrice * 3;
     }
 
